@@ -67,6 +67,7 @@ public class Inventory : MonoBehaviour
             }
 
             _gainSinceLastDisplay += item.value;
+            _latestItem = item.name;
         }
         else
         {

@@ -55,8 +55,10 @@ public class Player : MonoBehaviour
         _rigidbody = GetComponent<Rigidbody>();
         Cursor.lockState = CursorLockMode.Locked;
 
-        // Done in Awake so the oxygen handler is attached before Start broadcasts the stats.
+        // Done in Awake so the oxygen and inventory handlers are attached before Start broadcasts
+        // the stats.
         _oxygenTaker.SubscribeToPlayerUpgrades(this);
+        _inventory.SubscribeToPlayerUpgrades(this);
         _oxygenTaker.OnOxygenDepleted.AddListener(() =>
         {
             GameManager.Instance.EndGame(false);
