@@ -46,7 +46,7 @@ public class BigRoid : MonoBehaviour
             float scaledForce = explosionForce * randomMultiplier;
 
             // Assign random size
-            float randomSize = Mathf.Lerp(_maxSize, _minSize, randomMultiplier);
+            float randomSize = Mathf.Lerp(_maxSize, _minSize, randomMultiplier - 0.5f);
 
             // Adjust rigidbody physics
             rb.useGravity = false; // Disable gravity for floating scrap
@@ -56,7 +56,7 @@ public class BigRoid : MonoBehaviour
 
 
             // Determine value based on size
-            int calculatedValue = Mathf.RoundToInt(Mathf.Lerp(_maxValue, _minValue, randomSize)); // Smaller size = higher value
+            int calculatedValue = Mathf.RoundToInt(Mathf.Lerp(_maxValue, _minValue, Mathf.InverseLerp(_minSize, _maxSize, randomSize))); // Smaller size = higher value
 
             // Initialize ItemData
             Item itemScript = valuable.GetComponent<Item>();

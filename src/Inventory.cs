@@ -188,12 +188,17 @@ public class Inventory : MonoBehaviour
     }
 
     /// <summary>
-    /// Subscribes to a static event, so the handler stays attached for as long as the process runs
-    /// unless it is removed; the player argument is not used.
+    /// Subscribes to a static event until this inventory is destroyed; the player argument is not
+    /// used.
     /// </summary>
     public void SubscribeToPlayerUpgrades(Player player)
     {
         Player.OnPlayerStatUpgrade += Player_OnPlayerStatUpgrade;
+    }
+
+    private void OnDestroy()
+    {
+        Player.OnPlayerStatUpgrade -= Player_OnPlayerStatUpgrade;
     }
 
     private void Player_OnPlayerStatUpgrade(object sender, Player.PlayerStatUpgradeEventArgs e)

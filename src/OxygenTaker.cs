@@ -109,6 +109,11 @@ public class OxygenTaker : MonoBehaviour
         Player.OnPlayerStatUpgrade += Player_OnPlayerStatUpgrade;
     }
 
+    private void OnDestroy()
+    {
+        Player.OnPlayerStatUpgrade -= Player_OnPlayerStatUpgrade;
+    }
+
     private void Player_OnPlayerStatUpgrade(object sender, Player.PlayerStatUpgradeEventArgs e)
     {
         if (e.StatName == "maxOxygen")

@@ -93,8 +93,8 @@ public class YamlManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A file is routed by whether its full path contains "Ship" or else "Player", so the path, not
-    /// the folder it came from, decides the target. A path with neither is read and dropped.
+    /// A file is routed by the folder it sits in, Ship or Player. A file that is empty, has no
+    /// description or sits in another folder is dropped.
     /// </summary>
     public void LoadUpgrade(string filePath)
     {
@@ -109,9 +109,15 @@ public class YamlManager : MonoBehaviour
         IDeserializer deserializer = new DeserializerBuilder().Build();
         UpgradeData upgradeData = deserializer.Deserialize<UpgradeData>(yamlString);
 
+        if (upgradeData?.description == null)
+        {
+            Debug.LogError("Upgrade without a description in: " + filePath);
+            return;
+        }
 
-        // Check if the file contains the word "Ship" or "Player"
-        if (filePath.Contains("Ship"))
+        // Check whether the file sits in the Ship or the Player folder
+        string folder = Path.GetFileName(Path.GetDirectoryName(filePath));
+        if (folder == "Ship")
         {
             // Add to ship upgrades if it doesn't already exist
             if (!_shipUpgrades.ContainsKey(upgradeData.description))
@@ -126,7 +132,7 @@ public class YamlManager : MonoBehaviour
                 Debug.LogWarning("Ship upgrade with description '" + upgradeData.description + "' already exists.");
             }
         }
-        else if (filePath.Contains("Player"))
+        else if (folder == "Player")
         {
             // Add to player upgrades if it doesn't already exist
             if (!_playerUpgrades.ContainsKey(upgradeData.description))

@@ -29,7 +29,8 @@ public class Behaviour : Component
 }
 
 /// <summary>
-/// A script: Engine calls its Awake, Start, Update and FixedUpdate and runs its coroutines.
+/// A script: Engine calls its Awake, Start, Update, FixedUpdate and OnDestroy and runs its
+/// coroutines.
 /// </summary>
 public class MonoBehaviour : Behaviour
 {

@@ -23,6 +23,11 @@ public static class Mathf
         return a + (b - a) * Clamp(t, 0f, 1f);
     }
 
+    public static float InverseLerp(float a, float b, float value)
+    {
+        return a == b ? 0f : Clamp((value - a) / (b - a), 0f, 1f);
+    }
+
     public static int RoundToInt(float f)
     {
         return (int)Math.Round(f);

@@ -83,6 +83,10 @@ public class Object
             foreach (Component component in gameObject._components)
             {
                 component._destroyed = true;
+                if (component is MonoBehaviour behaviour && behaviour._awoken)
+                {
+                    Engine.Call(behaviour, "OnDestroy");
+                }
             }
             gameObject.transform.parent = null;
             Engine.Objects.Remove(gameObject);

@@ -181,16 +181,22 @@ public class GameTests
         Assert.InRange(pieces.Count, 3, 10);
         Assert.Single(Engine.All<Transform>(), t => t.gameObject.name == "Blast(Clone)");
         Assert.False(scene.Asteroid.gameObject.activeSelf);
+        for (int i = 0; i < 9; i++)
+        {
+            scene.Asteroid.Explode();
+        }
+        pieces = Engine.All<Item>().Except(scene.LooseScrap).ToList();
+        Assert.Contains(pieces, piece => piece.transform.localScale.x > 1.25f);
         TMP_Text description = Engine.All<TMP_Text>().Single(text => text.gameObject.name == "Description");
         foreach (Item piece in pieces)
         {
             float size = piece.transform.localScale.x;
             piece.DisplayDescription(scene.Player.GetComponent<InteractableDisplay>());
-            Assert.Equal($"Value: {Mathf.RoundToInt(Mathf.Lerp(100f, 10f, size))} | {size:F1}", description.text);
+            Assert.Equal($"Value: {Mathf.RoundToInt(Mathf.Lerp(100f, 10f, Mathf.InverseLerp(0.5f, 2f, size)))} | {size:F1}", description.text);
             Assert.Equal(Quaternion.identity, piece.transform.rotation);
         }
         pieces[0].Interact(scene.Player);
-        Assert.Equal((int)(Mathf.RoundToInt(Mathf.Lerp(100f, 10f, pieces[0].transform.localScale.x)) * 1.5f), scene.Player.Inventory.GetTotalValueOfItems("Scrap"));
+        Assert.Equal((int)(Mathf.RoundToInt(Mathf.Lerp(100f, 10f, Mathf.InverseLerp(0.5f, 2f, pieces[0].transform.localScale.x))) * 1.5f), scene.Player.Inventory.GetTotalValueOfItems("Scrap"));
 
         Engine.Frame();
         Quaternion turned = pieces[1].transform.rotation;
@@ -241,7 +247,7 @@ public class GameTests
     }
 
     [Fact]
-    public void UpgradeFilesAreRoutedByPathKeptFirstAndServedByDescription()
+    public void UpgradeFilesAreRoutedByFolderKeptFirstAndServedByDescription()
     {
         Start();
         YamlManager yaml = YamlManager.Instance;
@@ -256,7 +262,8 @@ public class GameTests
         Assert.Empty(yaml.GetStatModifiers("Nothing"));
         Assert.Empty(yaml.GetMechanicUnlocks("Nothing"));
 
-        string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Ship")).FullName;
+        string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "ShipGame");
+        string folder = Directory.CreateDirectory(Path.Combine(root, "Ship")).FullName;
         string copy = Path.Combine(folder, "copy.yaml");
         File.WriteAllText(copy, $"description: {Tank}\ntarget: Player\n");
         yaml.LoadUpgrade(copy);
@@ -265,5 +272,15 @@ public class GameTests
         Assert.Equal(2, yaml.GetUpgrades(YamlManager.Type.Ship).Count);
         Assert.Equal(UpgradeData.Target.Player, yaml.GetUpgradeByDescription(Tank).target);
         Assert.Equal(new[] { "boost" }, yaml.GetMechanicUnlocks(Tank));
+
+        string playerFolder = Directory.CreateDirectory(Path.Combine(root, "Player")).FullName;
+        File.WriteAllText(Path.Combine(playerFolder, "empty.yaml"), "");
+        File.WriteAllText(Path.Combine(playerFolder, "nameless.yaml"), "target: Player\n");
+        File.WriteAllText(Path.Combine(playerFolder, "suit.yaml"), "description: Suit\n");
+        yaml.LoadUpgrade(Path.Combine(playerFolder, "empty.yaml"));
+        yaml.LoadUpgrade(Path.Combine(playerFolder, "nameless.yaml"));
+        yaml.LoadUpgrade(Path.Combine(playerFolder, "suit.yaml"));
+        Assert.Equal(2, yaml.GetUpgrades(YamlManager.Type.Player).Count);
+        Assert.Equal(UpgradeData.Target.Player, yaml.GetUpgradeByDescription("Suit").target);
     }
 }
