@@ -26,9 +26,9 @@ public class BigRoid : MonoBehaviour
     public void Explode()
     {
         // Pick a random number of valuables to spawn
-        int xCount = Random.Range(minSpawnAmount, maxSpawnAmount + 1);
+        int spawnAmount = Random.Range(minSpawnAmount, maxSpawnAmount + 1);
 
-        for (int i = 0; i < xCount; i++)
+        for (int i = 0; i < spawnAmount; i++)
         {
             // Instantiate valuables
             GameObject valuable = Instantiate(prefab, transform.position, Quaternion.identity);

@@ -134,9 +134,9 @@ public class Inventory : MonoBehaviour
 
     public int GetValue(string valueToGet)
     {
-        if (_values.TryGetValue(valueToGet, out int curentValue))
+        if (_values.TryGetValue(valueToGet, out int currentValue))
         {
-            return curentValue;
+            return currentValue;
         }
 
         return 0;
@@ -163,9 +163,9 @@ public class Inventory : MonoBehaviour
     /// </summary>
     public bool TryModifyValue(string valueToModify, int change, bool canGoNegative = false)
     {
-        if (_values.TryGetValue(valueToModify, out int currentvalue))
+        if (_values.TryGetValue(valueToModify, out int currentValue))
         {
-            if (currentvalue + change < 0)
+            if (currentValue + change < 0)
             {
                 // Can't spend that amount if the value would go negative
                 return false;

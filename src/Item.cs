@@ -9,15 +9,15 @@ public class Item : MonoBehaviour, IInteractable
 
     public void DisplayDescription(InteractableDisplay display)
     {
-        string descirption = $"Value: {_data.value}";
+        string description = $"Value: {_data.value}";
 
         if (_data.weight != 0)
         {
             // Weight is shown with one decimal place and no unit; a weight of 0 is left out.
-            descirption += $" | {_data.weight.ToString("F1")}";
+            description += $" | {_data.weight.ToString("F1")}";
         }
 
-        display.Display(_data.name.ToString(), descirption);
+        display.Display(_data.name.ToString(), description);
     }
 
     public void Initialize(ItemData data)

@@ -243,9 +243,9 @@ public class Player : MonoBehaviour
 
     public Vector3 additionalVelocity = Vector3.zero;
 
-    public void SetAdditionalVelocity(Vector3 avec)
+    public void SetAdditionalVelocity(Vector3 velocity)
     {
-        additionalVelocity = avec;
+        additionalVelocity = velocity;
     }
 
     public void ToggleMovement(bool enabled)

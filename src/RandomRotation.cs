@@ -11,11 +11,11 @@ public class RandomRotation : MonoBehaviour
     void Start()
     {
         // Generate random rotation values
-        float zRotation = Random.Range(minRotation, maxRotation);
         float xRotation = Random.Range(minRotation, maxRotation);
         float yRotation = Random.Range(minRotation, maxRotation);
+        float zRotation = Random.Range(minRotation, maxRotation);
 
         // Apply the random rotation to the asteroid
-        transform.Rotate(zRotation, xRotation, yRotation);
+        transform.Rotate(xRotation, yRotation, zRotation);
     }
 }
