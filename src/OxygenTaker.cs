@@ -13,8 +13,8 @@ public class OxygenTaker : MonoBehaviour
 
     [SerializeField] private Renderer renderer;
 
-    bool activatewarningoxygen = true;
-    bool activatebreathoxygen = true;
+    bool _playLowOxygenWarning = true;
+    bool _playBreathingSound = true;
 
     public UnityEvent OnOxygenDepleted;
 
@@ -71,16 +71,16 @@ public class OxygenTaker : MonoBehaviour
         }
 
         // Each cue plays once per lifetime; refilling does not re-arm these flags.
-        if (oxygenRatio <= 0.25 && activatewarningoxygen == true)
+        if (oxygenRatio <= 0.25 && _playLowOxygenWarning == true)
         {
-            activatewarningoxygen = false;
+            _playLowOxygenWarning = false;
 
             AudioManager.instance.PlayOneShot(FMODEvents.instance.lowOxygenVoiceSound, this.transform.position);
             Debug.Log("Hi");
         }
-        if (oxygenRatio <= 0.01 && activatebreathoxygen == true)
+        if (oxygenRatio <= 0.01 && _playBreathingSound == true)
         {
-            activatebreathoxygen = false;
+            _playBreathingSound = false;
 
     
             AudioManager.instance.PlayOneShot(FMODEvents.instance.BreathingSound, this.transform.position);
