@@ -17,7 +17,7 @@ public class Item : MonoBehaviour, IInteractable
             description += $" | {_data.weight.ToString("F1")}";
         }
 
-        display.Display(_data.name.ToString(), description);
+        display.Display(_data.name, description);
     }
 
     public void Initialize(ItemData data)

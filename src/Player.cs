@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Resources;
-using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
 /// <summary>
